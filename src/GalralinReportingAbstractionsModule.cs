@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Extensions.DependencyInjection;
+using Ixtetor.Galralin.Modularity;
+namespace Ixtetor.Galralin.Reporting;
+[DependsOn(new Type[] { typeof(GalralinReportingCoreModule) })]
+public class GalralinReportingAbstractionsModule : GalralinModule
+{
+    public override void PreConfigureServices(ServiceConfigurationContext context)
+    {
+        AutoAddProviders(context.Services);
+    }
+
+    private static void AutoAddProviders(IServiceCollection services)
+    {
+        List<Type> definitionProviders = new List<Type>();
+        services.OnRegistered(delegate (Ixtetor.Galralin.DependencyInjection.IOnServiceRegistredContext context)
+        {
+            if (typeof(IReportDefinitionProvider).IsAssignableFrom(context.ImplementationType))
+            {
+                definitionProviders.AddIfNotContains(context.ImplementationType);
+            }
+        });
+        services.Configure<GalralinReportingOptions>(delegate (GalralinReportingOptions options)
+        {
+            options.DefinitionProviders.AddIfNotContains(definitionProviders);
+        });
+    }
+}

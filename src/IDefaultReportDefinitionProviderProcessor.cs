@@ -1,0 +1,5 @@
+namespace Ixtetor.Galralin.Reporting;
+public interface IDefaultReportDefinitionProviderProcessor
+{
+    void Process(ReportDefinition report, ReportGroupDefinition group, ReportNameAttribute reportNameAttribute, ReportGroupAttribute reportGroupAttribute);
+}
