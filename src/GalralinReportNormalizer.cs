@@ -1,0 +1,11 @@
+using Ixtetor.Galralin.DependencyInjection;
+
+namespace Ixtetor.Galralin.Reporting;
+
+public class GalralinReportNormalizer : IGalralinReportNormalizer, ITransientDependency
+{
+    public string NormalizeName(string name)
+    {
+        return name.ToUpperInvariant();
+    }
+}

@@ -1,0 +1,7 @@
+using Ixtetor.Galralin.Modularity;
+
+namespace Ixtetor.Galralin.Reporting;
+
+public class GalralinReportingCoreModule : GalralinModule
+{
+}

@@ -1,0 +1,6 @@
+namespace Ixtetor.Galralin.Reporting;
+
+public interface IGalralinReportNormalizer
+{
+    string NormalizeName(string name);
+}

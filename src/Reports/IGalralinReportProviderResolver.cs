@@ -1,0 +1,9 @@
+using System;
+using System.Threading.Tasks;
+
+namespace Ixtetor.Galralin.Reporting.Reports;
+
+public interface IGalralinReportProviderResolver
+{
+    Task<Type> ResolveProviderTypeByOutputTypeAsync(Type outputType);
+}
