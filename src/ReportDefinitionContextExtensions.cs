@@ -10,6 +10,11 @@ public static class ReportDefinitionContextExtensions
         ReportGroupAttribute groupAttribute,
         ReportNameAttribute nameAttribute, string moduleName, Type defaultLocalizationResource)
     {
+        if (nameAttribute?.Group != null)
+        {
+            return context.GetOrAddGroup(nameAttribute.Group, null, defaultLocalizationResource, moduleName);
+        }
+
         if (groupAttribute == null)
         {
             return context.GetOrAddOrGeneralGroup(moduleName, defaultLocalizationResource);
