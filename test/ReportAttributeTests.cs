@@ -5,15 +5,7 @@ namespace Ixtetor.Galralin.Reporting.Tests;
 
 public class ReportAttributeTests
 {
-    private interface ISalesReportAppService
-    {
-    }
-
-    private class StockReportProvider
-    {
-    }
-
-    private class Resource
+    private class InventoryReportProvider
     {
     }
 
@@ -21,7 +13,7 @@ public class ReportAttributeTests
     public void Default_name_drops_the_postfix_and_an_interfaces_prefix()
     {
         Assert.Equal("Sales", ReportNameAttribute.GetDefaultReportName(typeof(ISalesReportAppService)));
-        Assert.Equal("Stock", ReportNameAttribute.GetDefaultReportName(typeof(StockReportProvider)));
+        Assert.Equal("Inventory", ReportNameAttribute.GetDefaultReportName(typeof(InventoryReportProvider)));
     }
 
     [Fact]
@@ -35,12 +27,12 @@ public class ReportAttributeTests
     public void Display_name_and_description_are_keys_into_the_resource_or_null()
     {
         var keyed = new ReportNameAttribute("Sales")
-            { LocalizationResource = typeof(Resource), DisplayName = "Title", Description = "About" };
+            { LocalizationResource = typeof(TestResource), DisplayName = "Title", Description = "About" };
         Assert.Equal("Title", Assert.IsType<LocalizableString>(keyed.GetDisplayNameOrNull()).Name);
         Assert.Equal("About", Assert.IsType<LocalizableString>(keyed.GetDescriptionOrNull()).Name);
-        Assert.Equal(typeof(Resource).FullName, ((LocalizableString)keyed.GetDisplayNameOrNull()).ResourceName);
+        Assert.Equal(typeof(TestResource).FullName, ((LocalizableString)keyed.GetDisplayNameOrNull()).ResourceName);
 
-        var byName = new ReportNameAttribute("Sales") { LocalizationResource = typeof(Resource) };
+        var byName = new ReportNameAttribute("Sales") { LocalizationResource = typeof(TestResource) };
         Assert.Equal("Report:Sales", Assert.IsType<LocalizableString>(byName.GetDisplayNameOrNull()).Name);
         Assert.Equal("Report:Sales:Description", Assert.IsType<LocalizableString>(byName.GetDescriptionOrNull()).Name);
 
@@ -49,9 +41,9 @@ public class ReportAttributeTests
         Assert.Null(noResource.GetDescriptionOrNull());
 
         Assert.Equal("Title", ((LocalizableString)new ReportGroupAttribute("Orders")
-            { LocalizationResource = typeof(Resource), DisplayName = "Title" }.GetDisplayNameOrNull()).Name);
+            { LocalizationResource = typeof(TestResource), DisplayName = "Title" }.GetDisplayNameOrNull()).Name);
         Assert.Equal("Report:Orders", ((LocalizableString)new ReportGroupAttribute("Orders")
-            { LocalizationResource = typeof(Resource) }.GetDisplayNameOrNull()).Name);
+            { LocalizationResource = typeof(TestResource) }.GetDisplayNameOrNull()).Name);
         Assert.Null(new ReportGroupAttribute("Orders") { DisplayName = "Title" }.GetDisplayNameOrNull());
     }
 }
