@@ -120,7 +120,7 @@ namespace Ixtetor.Galralin.Reporting
             CancellationToken cancellationToken = default)
         {
             var reports = await GetValidReportsAsync();
-            return (reports, reports.Count);
+            return (reports.Skip(skipCount ?? 0).Take(maxResultCount ?? int.MaxValue).ToList(), reports.Count);
         }
 
         private async Task<List<GalralinReportInfo>> GetValidReportsAsync()

@@ -59,8 +59,8 @@ public class ReportNameAttribute : Attribute
     }
 
     /// <summary>
-    /// Path wins when it is set; otherwise the path is built from Name, so Name "Sales" gives
-    /// "/Reports/Sales.repx".
+    /// Path wins when it is set; otherwise the path is built from Name, so Name "Sales" or
+    /// "Sales.repx" gives "/Reports/Sales.repx".
     /// </summary>
     public string GetPathOrDefault(string defaultReportExtension = ".repx")
     {
@@ -99,8 +99,9 @@ public class ReportNameAttribute : Attribute
     private static string GetPathOrDefault(ReportNameAttribute? reportNameAttribute,
         string reportName, string defaultReportExtension = ".repx")
     {
+        var extension = defaultReportExtension.RemovePreFix(".");
         if (reportNameAttribute?.Path == null)
-            return $"/Reports/{reportName}.{defaultReportExtension.RemovePreFix(".")}";
+            return $"/Reports/{reportName.RemovePostFix("." + extension)}.{extension}";
 
         return reportNameAttribute.Path;
     }

@@ -20,6 +20,7 @@ public class ReportAttributeTests
     public void Path_is_built_from_the_name_unless_set()
     {
         Assert.Equal("/Reports/Sales.repx", new ReportNameAttribute("Sales").GetPathOrDefault());
+        Assert.Equal("/Reports/Sales.repx", new ReportNameAttribute("Sales.repx").GetPathOrDefault());
         Assert.Equal("/custom/x.repx", new ReportNameAttribute("Sales") { Path = "/custom/x.repx" }.GetPathOrDefault());
     }
 

@@ -148,6 +148,9 @@ public class ReportingTests
         var (reports, count) = await store.GetListAsync();
         Assert.Equal(new[] { "Archived", "Audit", "Sales", "SalesByMonth", "Stock" }, reports.Select(x => x.Name).Order());
         Assert.Equal(5, count);
+        var (page, total) = await store.GetListAsync(skipCount: 1, maxResultCount: 2);
+        Assert.Equal(reports.Skip(1).Take(2).Select(x => x.Name), page.Select(x => x.Name));
+        Assert.Equal(5, total);
 
         var found = await store.FindAsync(normalizer.NormalizeName("salesByMonth"));
         Assert.Equal(("SalesByMonth", "SALESBYMONTH", "Sales", typeof(TestResource).FullName),
