@@ -31,21 +31,21 @@ public class StaticReportDefinitionStore : IStaticReportDefinitionStore, ISingle
     public virtual async Task<ReportDefinition> GetAsync(string name)
     {
         Check.NotNull(name, "name");
-        ReportDefinition obj = await GetOrNullAsync(name);
-        if (obj == null)
+        ReportDefinition report = await GetOrNullAsync(name);
+        if (report == null)
         {
             throw new GalralinException("Undefined report: " + name);
         }
 
-        return obj;
+        return report;
     }
 
     protected virtual Dictionary<string, ReportDefinition> CreateReportDefinitions()
     {
         Dictionary<string, ReportDefinition> dictionary = new Dictionary<string, ReportDefinition>();
-        foreach (ReportGroupDefinition value in ReportGroupDefinitions.Values)
+        foreach (ReportGroupDefinition group in ReportGroupDefinitions.Values)
         {
-            foreach (ReportDefinition report in value.Reports)
+            foreach (ReportDefinition report in group.Reports)
             {
                 AddReportToDictionaryRecursively(dictionary, report);
             }
@@ -69,20 +69,20 @@ public class StaticReportDefinitionStore : IStaticReportDefinitionStore, ISingle
         ReportDefinitionContext context = new ReportDefinitionContext();
         using (IServiceScope serviceScope = _serviceProvider.CreateScope())
         {
-            List<IReportDefinitionProvider> list = Options.DefinitionProviders.Select((Type p) => serviceScope.ServiceProvider.GetRequiredService(p) as IReportDefinitionProvider).ToList();
-            foreach (IReportDefinitionProvider item in list)
+            List<IReportDefinitionProvider> providers = Options.DefinitionProviders.Select(p => serviceScope.ServiceProvider.GetRequiredService(p) as IReportDefinitionProvider).ToList();
+            foreach (IReportDefinitionProvider provider in providers)
             {
-                item.PreDefine(context);
+                provider.PreDefine(context);
             }
 
-            foreach (IReportDefinitionProvider item2 in list)
+            foreach (IReportDefinitionProvider provider in providers)
             {
-                item2.Define(context);
+                provider.Define(context);
             }
 
-            foreach (IReportDefinitionProvider item3 in list)
+            foreach (IReportDefinitionProvider provider in providers)
             {
-                item3.PostDefine(context);
+                provider.PostDefine(context);
             }
         }
 
