@@ -18,17 +18,17 @@ public class ReportTypeInfo
 
     internal ReportTypeInfo(Type reportType, Type module, Type localizationResourceType = null)
     {
-        if ((object)module == null)
+        if (module == null)
         {
-            module = reportType.Assembly.GetTypes().FirstOrDefault((Type x) => typeof(GalralinModule).IsAssignableFrom(x));
+            module = reportType.Assembly.GetTypes().FirstOrDefault(x => typeof(GalralinModule).IsAssignableFrom(x));
         }
 
-        (Type arg, Type arg2) = GalralinReportProviderHelper.GetArgTypes(reportType);
+        var (inputType, outputType) = GalralinReportProviderHelper.GetArgTypes(reportType);
         ReportProvider = reportType;
-        Input = arg;
-        Output = arg2;
+        Input = inputType;
+        Output = outputType;
         Module = module;
         LocalizationResourceType = localizationResourceType;
-        ModuleName = ((module != null) ? module.Name.RemovePostFix("DomainModule", "ApplicationModule", "ApplicationContractsModule") : null);
+        ModuleName = module?.Name.RemovePostFix("DomainModule", "ApplicationModule", "ApplicationContractsModule");
     }
 }
