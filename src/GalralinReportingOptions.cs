@@ -73,19 +73,16 @@ public class GalralinReportingOptions
 
     public string GetModuleName(Type reportType)
     {
-        ReportTypeInfo value;
-        return _reportTypeByType.TryGetValue(reportType, out value) ? value.ModuleName : null;
+        return _reportTypeByType.TryGetValue(reportType, out var value) ? value.ModuleName : null;
     }
 
     public Type GetLocalizationResourceType(Type reportType)
     {
-        ReportTypeInfo value;
-        return _reportTypeByType.TryGetValue(reportType, out value) ? value.LocalizationResourceType : null;
+        return _reportTypeByType.TryGetValue(reportType, out var value) ? value.LocalizationResourceType : null;
     }
 
     public Type GetReportProviderByOutputType(Type outputType)
     {
-        ReportTypeInfo value;
-        return _reportTypeByOutput.TryGetValue(outputType, out value) ? value.ReportProvider : null;
+        return _reportTypeByOutput.TryGetValue(outputType, out var value) ? value.ReportProvider : null;
     }
 }
