@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Microsoft.Extensions.DependencyInjection;
 using Ixtetor.Galralin.Modularity;
 namespace Ixtetor.Galralin.Reporting;
-[DependsOn(new Type[] { typeof(GalralinReportingCoreModule) })]
+[DependsOn(typeof(GalralinReportingCoreModule))]
 public class GalralinReportingAbstractionsModule : GalralinModule
 {
     public override void PreConfigureServices(ServiceConfigurationContext context)
@@ -13,15 +13,15 @@ public class GalralinReportingAbstractionsModule : GalralinModule
 
     private static void AutoAddProviders(IServiceCollection services)
     {
-        List<Type> definitionProviders = new List<Type>();
-        services.OnRegistered(delegate (Ixtetor.Galralin.DependencyInjection.IOnServiceRegistredContext context)
+        var definitionProviders = new List<Type>();
+        services.OnRegistered(context =>
         {
             if (typeof(IReportDefinitionProvider).IsAssignableFrom(context.ImplementationType))
             {
                 definitionProviders.AddIfNotContains(context.ImplementationType);
             }
         });
-        services.Configure<GalralinReportingOptions>(delegate (GalralinReportingOptions options)
+        services.Configure<GalralinReportingOptions>(options =>
         {
             options.DefinitionProviders.AddIfNotContains(definitionProviders);
         });
